@@ -27,6 +27,14 @@ namespace backup.util
         public static string REG_APP_KEY_AVALIABLE = "available";
 
         /// <summary>
+        /// 首次使用时读取一次本机硬件信息
+        /// </summary>
+        static VerifyUtil()
+        {
+            RefreshDeviceInfo();
+        }
+
+        /// <summary>
         /// Builds the 30-character machine code from the first CPU and first mainboard entry. For
         /// the MAC it takes the first address not starting with "00", or the first address if every
         /// one does.
@@ -272,8 +280,8 @@ namespace backup.util
             string macStr = new string(tmpArray[2].ToArray());
             string dateStr = check.Substring(30);
             log.Debug("解析后的字符串为："+ cpuStr + ", " + mbStr + ", " +  macStr +", " + dateStr);
-            // The per-device code lists are filled lazily, on the first registration attempt in
-            // this process.
+            // The per-device code lists are filled lazily, on the first registration attempt or
+            // code verification in this process.
             if(ConstConfig.cpuCodes.Count == 0 && ConstConfig.mbCodes.Count == 0 && ConstConfig.macCodes.Count == 0)
             {
                 genAllMachineCode();
@@ -411,9 +419,10 @@ namespace backup.util
                     string cpuStr = new string(tmpArray[0].ToArray());
                     string mbStr = new string(tmpArray[1].ToArray());
                     string macStr = new string(tmpArray[2].ToArray());
-                    // This uses ConstConfig.*Codes without filling them. If RegisterCode has not
-                    // run in this process, the lists are empty, so only wildcard columns can
-                    // match, and the all-zero case is refused.
+                    if (ConstConfig.cpuCodes.Count == 0 && ConstConfig.mbCodes.Count == 0 && ConstConfig.macCodes.Count == 0)
+                    {
+                        genAllMachineCode();
+                    }
                     if (cpuStr.Equals("0000000000") || ConstConfig.cpuCodes.Contains(cpuStr))
                     {
                         if (mbStr.Equals("0000000000") || ConstConfig.mbCodes.Contains(mbStr))

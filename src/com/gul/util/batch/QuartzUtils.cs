@@ -47,15 +47,14 @@ namespace com.gul.util.batch
         }
 
         /// <summary>
-        /// The Quartz calls here are synchronous, so the scheduler is started by the time this
-        /// method returns. Being async void, any exception it throws cannot be awaited by the
-        /// caller.
+        /// The Quartz calls here return tasks and are awaited. Being async void, the method cannot
+        /// be awaited by the caller, and any exception it throws does not reach the caller.
         /// </summary>
         public async void CreateScheduler()
         {
             ISchedulerFactory sf = new StdSchedulerFactory();
-            sched = sf.GetScheduler();
-            sched.Start();
+            sched = await sf.GetScheduler();
+            await sched.Start();
             log.Info("已成功启动自动任务调度器");
         }
 
@@ -88,11 +87,9 @@ namespace com.gul.util.batch
                 .WithCronSchedule(cronExp)
                 .Build();
 
-            // Dictionary.Add throws on a duplicate jobName. The job is cached before it is
-            // scheduled, so a failing ScheduleJob leaves a stale entry.
-            jobCache.Add(jobName, job.Key);
             //5.开启一个调度
-            sched.ScheduleJob(job, trigger);
+            await sched.ScheduleJob(job, trigger);
+            jobCache.Add(jobName, job.Key);
 
             log.Debug($"已成功添加调度任务{jobName}，执行调度计划{cronExp}，现有调度任务{jobCache.Count}个");
         }
@@ -157,7 +154,7 @@ namespace com.gul.util.batch
                 }
                 else
                 {
-                    cronExp += "0/" + val.ToString() + " * ?";
+                    cronExp += "1/" + val.ToString() + " * ?";
                 }
             }
             else if (type == 4)
@@ -213,7 +210,7 @@ namespace com.gul.util.batch
                 }
                 else
                 {
-                    cronExp += "0/" + val.ToString() + " ?";
+                    cronExp += "1/" + val.ToString() + " ?";
                 }
             }
             return cronExp;
