@@ -54,7 +54,7 @@ namespace example
             Console.WriteLine("job scheduled: " + cronExp);
             fired.WaitOne(TimeSpan.FromSeconds(70));
             quartz.DeleteJob("print");
-            quartz.ShutdownQuartz();
+            quartz.ShutdownQuartz().Wait();
             Console.WriteLine("job deleted, scheduler shut down");
         }
     }

@@ -47,7 +47,7 @@ namespace backup.util.Tests
             }
             finally
             {
-                q.ShutdownQuartz();
+                await q.ShutdownQuartz();
             }
         }
 
@@ -56,12 +56,12 @@ namespace backup.util.Tests
         {
             QuartzUtils q = new QuartzUtils();
             q.CreateScheduler();
-            q.ShutdownQuartz();
+            await q.ShutdownQuartz();
             await Assert.ThrowsAnyAsync<SchedulerException>(() => q.AddJob<CountJob>("nightly", "backup", "0 0 2 * * ?", null));
 
             q.CreateScheduler();
             await q.AddJob<CountJob>("nightly", "backup", "0 0 2 * * ?", null);
-            q.ShutdownQuartz();
+            await q.ShutdownQuartz();
         }
 
         [Theory]

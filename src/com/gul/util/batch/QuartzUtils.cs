@@ -41,9 +41,9 @@ namespace com.gul.util.batch
         //每天早上8点钟运行0 0 8 * * ?
         //每天早上9点、下午3点整和晚上11点整运行0 0 9,15,23 * * ?
         //每月16号下午21点25分执行0 25 21 16 * ?
-        public void ShutdownQuartz()
+        public async Task ShutdownQuartz()
         {
-            sched.Shutdown();
+            await sched.Shutdown();
         }
 
         /// <summary>
