@@ -49,19 +49,21 @@ namespace backup.util
         /// </summary>
         /// <param name="path">注册表路径</param>
         /// <param name="key">key</param>
-        public static void WriteRegister(String path, String key, Object value)
+        /// <returns>是否写入成功</returns>
+        public static bool WriteRegister(String path, String key, Object value)
         {
             try
             {
                 using (RegistryKey rk = Registry.LocalMachine.OpenSubKey(path, true))
                 {
-                    if (rk != null) rk.SetValue(key, value);
+                    if (rk != null) { rk.SetValue(key, value); return true; }
                 }
             }
             catch (Exception e)
             {
                 CommonUtil.log.Error(e, "写入注册表异常，" + e.Message + Environment.NewLine + e.StackTrace);
             }
+            return false;
         }
 
         /// <summary>
