@@ -38,7 +38,7 @@ namespace backup.util
             }
             catch (Exception e)
             {
-                CommonUtil.log.Error(e, "读取注册表异常，" + e.Message + Environment.NewLine + e.StackTrace);
+                log.Error(e, "读取注册表异常，" + e.Message + Environment.NewLine + e.StackTrace);
             }
 
             return null;
@@ -61,7 +61,7 @@ namespace backup.util
             }
             catch (Exception e)
             {
-                CommonUtil.log.Error(e, "写入注册表异常，" + e.Message + Environment.NewLine + e.StackTrace);
+                log.Error(e, "写入注册表异常，" + e.Message + Environment.NewLine + e.StackTrace);
             }
             return false;
         }
@@ -82,7 +82,7 @@ namespace backup.util
             }
             catch (Exception e)
             {
-                CommonUtil.log.Error(e, "删除注册表信息异常，" + e.Message + Environment.NewLine + e.StackTrace);
+                log.Error(e, "删除注册表信息异常，" + e.Message + Environment.NewLine + e.StackTrace);
             }
         }
     }
