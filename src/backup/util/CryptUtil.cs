@@ -38,7 +38,7 @@ namespace backup.util
 
 
         /// <summary>
-        /// Decrypt IV
+        /// Decrypt
         /// </summary>
         /// <param name="ciphertext">密文</param>
         /// <returns>原文</returns>
